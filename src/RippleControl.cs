@@ -129,7 +129,7 @@ public class RippleControl : MonoBehaviour {
 		g.transform.position=centerVector3;
 
 		Ripple r=g.GetComponent<Ripple>();
-		r.init (RippleType.Fixed, xLength, zLength,borderWidth,startAlpha,alphaSpeed,0,colorString);
+		r.init (RippleType.Block, xLength, zLength,borderWidth,startAlpha,alphaSpeed,0,colorString);
 	}
 
 	public void startRippleDiffuse(Vector3 centerVector3,float xLength,float zLength,float borderWidth,float startAlpha,float alphaSpeed,float diffuseDistance,int time,float intervalDistance,string colorString){
