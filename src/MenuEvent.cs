@@ -244,7 +244,7 @@ public class MenuEvent : MonoBehaviour {
 
             UnityEngine.GameObject.Find("Canvas/imgPanel").GetComponent<ImgPanelControl>().showMyImg();
 
-            UnityEngine.GameObject.Find("Canvas/Panel/play").SetActive(false);
+            UnityEngine.GameObject.Find("Canvas").transform.Find("Panel/play").gameObject.SetActive(false);
             UnityEngine.GameObject.Find("Canvas/Panel/update").GetComponent<RawImage>().enabled = false;
 
             UnityEngine.GameObject.Find("Canvas/startBg").transform.localScale = Vector3.zero;
@@ -274,7 +274,7 @@ public class MenuEvent : MonoBehaviour {
 		UnityEngine.GameObject.Find("Canvas/startBg").transform.localScale = Vector3.one;
 
 		UnityEngine.GameObject.Find("Canvas").transform.Find("GameOverPanel").gameObject.SetActive(false);
-		UnityEngine.GameObject.Find("Canvas/Panel/play").SetActive(true);
+		UnityEngine.GameObject.Find("Canvas").transform.Find("Panel/play").gameObject.SetActive(true);
 		UnityEngine.GameObject.Find("Canvas").transform.Find("RankLast").gameObject.SetActive(false);
 		UnityEngine.GameObject.Find("Canvas").transform.Find("sunshine").gameObject.SetActive(false);
 		
