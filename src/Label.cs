@@ -74,18 +74,18 @@ public class Label: MonoBehaviour{
 		}
 		//背景音乐开关
 		if (GUI.Button(new Rect(dip2px(116),dip2px(550), dip2px(40),dip2px(40)),imgVoice,style)) {
-			if (isVoiceClose) {
+			if (MenuEvent.isVoiceClose) {
 				imgVoice = imgVoiceOpen;
-				isVoiceClose = false;
+				MenuEvent.isVoiceClose = false;
 			} else {
 				imgVoice = imgVoiceClose;
-			 	isVoiceClose = true;
+			 	MenuEvent.isVoiceClose = true;
 			}
 		}
 		//重玩游戏
 		if (GUI.Button(new Rect(dip2px(194),dip2px(550), dip2px(40),dip2px(40)),imgReplay,style)) {
 			//初始化
-			isVoiceClose = false;
+			MenuEvent.isVoiceClose = false;
 			SceneManager.LoadScene("joint");
 				
 		}

@@ -536,6 +536,7 @@ public class Main : MonoBehaviour
 		}
 		Umeng.GA.FinishLevel ("game");
 		GameObject.Find("Canvas").transform.Find("GameOverPanel").gameObject.SetActive(true);
+		isOverDelay = true;
 		GameObject.Find("Canvas").transform.Find("GameOverPanel").GetComponent<Animator>().enabled = true;
 		GameObject.Find("Canvas").transform.Find("GameOverPanel").GetComponent<Animator>().SetBool("gameIn", true);
 		GameObject.Find("Canvas").transform.Find("GameOverPanel").GetComponent<Animator>().Play("gameIn");

@@ -158,6 +158,7 @@ public class MenuEvent : MonoBehaviour {
         shareOutAnim();
 	}
 	public void clickLogin(){
+		OnAndroid().Call("login");
 	}
 
 	public void clickShare(){

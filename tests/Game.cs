@@ -35,10 +35,10 @@ static class Game
 		frames(2);
 	}
 
-	/// <summary>Signs in through the host's callback, then presses play.</summary>
+	/// <summary>Signs in with the login button, then presses play.</summary>
 	public static void play()
 	{
-		send("bottonCallback", "login");
+		send("clickLogin");
 		frames(3);
 		send("clickPlay");
 		frames(12);
@@ -52,8 +52,10 @@ static class Game
 		}
 	}
 
-	public static void tap()
+	/// <summary>At x y pixels from the bottom left, the screen's centre unless given.</summary>
+	public static void tap(float x = 360, float y = 640)
 	{
+		Input.mousePosition = new Vector3(x, y, 0);
 		Input.press(KeyCode.Mouse0);
 		frames(1);
 		Input.release();

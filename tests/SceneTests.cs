@@ -44,6 +44,19 @@ public class SceneTests
 	}
 
 	[Fact]
+	public void LoginButtonSignsInAndFetchesTheFriends()
+	{
+		Game.start("me 7 AVATAR\n");
+		Game.frames(1);
+		Game.send("clickLogin");
+		Assert.Equal(1, Game.count("android: login"));
+		Game.frames(2);
+		Assert.Equal(1, Game.count("android: getAllUsers"));
+		Assert.False(shown("loginButton"));
+		Assert.Equal("BEST：7", Game.text("record"));
+	}
+
+	[Fact]
 	public void UpdatePromptCallsHostUpdate()
 	{
 		Game.start("me 0 AVATAR\nupdate\n");
@@ -180,6 +193,21 @@ public class SceneTests
 		Assert.Equal("          本次成绩段位B1", Game.text("RankLast/lastRankText"));
 		Game.frames(66);
 		Assert.Equal(0, Game.count("ad: "));
+	}
+
+	[Fact]
+	public void TapOnTheGameOverScreenPlaysAgainButNotInItsBottom()
+	{
+		gameOver();
+		Game.frames(66);
+		GameObject last = Game.top;
+		Game.tap(360, 150);
+		Game.frames(1);
+		Assert.True(Main.isOver && last != null);
+		Game.tap();
+		Assert.False(Main.isOver);
+		Assert.True(last == null);
+		Assert.NotNull(Game.top);
 	}
 
 	[Fact]
@@ -397,5 +425,31 @@ public class SceneTests
 		menu.add();
 		menu.goRanking();
 		Assert.Equal(3, Game.count("android: bbs") + Game.count("android: add") + Game.count("android: goRanking"));
+	}
+
+	[Fact]
+	public void LabelOverlayShowsFpsAndItsButtonsWork()
+	{
+		Game.start(ALONE, "joint");
+		Game.frames(2);
+		Assert.Equal(50, float.Parse(GUI.drawn.Substring("FPS: ".Length), System.Globalization.CultureInfo.InvariantCulture), 1);
+		Game.tap(116, 140);
+		Game.tap(584, 140);
+		Assert.Equal((1, 1), (Game.count("android: shareApp"), Game.count("android: giveStar")));
+		Game.tap(272, 140);
+		Assert.True(MenuEvent.isVoiceClose);
+		Game.play();
+		Game.perfect();
+		Assert.Null(Game.audio.played);
+		GameObject first = Game.top;
+		Game.tap(428, 140);
+		Assert.False(MenuEvent.isVoiceClose);
+		Assert.True(first == null);
+		Assert.NotNull(GameObject.Find("Canvas").GetComponent<Label>());
+		Input.press(KeyCode.Escape);
+		Game.frames(20);
+		Input.press(KeyCode.Escape);
+		Game.frames(1);
+		Assert.True(Application.hasQuit);
 	}
 }
