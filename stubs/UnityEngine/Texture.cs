@@ -51,12 +51,15 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Where pixel i starts in RGBA data whose rows run from the top, as PNG has them.</summary>
+		int pngOffset(int i) => ((height - 1 - i / width) * width + i % width) * 4;
+
 		public byte[] EncodeToPNG()
 		{
 			byte[] data = new byte[width * height * 4];
 			for (int i = 0; i < pixels.Length; i++)
 			{
-				int at = ((height - 1 - i / width) * width + i % width) * 4;
+				int at = pngOffset(i);
 				data[at] = pixels[i].r;
 				data[at + 1] = pixels[i].g;
 				data[at + 2] = pixels[i].b;
@@ -84,7 +87,7 @@ namespace UnityEngine
 			pixels = new Color32[width * height];
 			for (int i = 0; i < pixels.Length; i++)
 			{
-				int at = ((height - 1 - i / width) * width + i % width) * 4;
+				int at = pngOffset(i);
 				pixels[i] = new Color32(image.Data[at], image.Data[at + 1], image.Data[at + 2], image.Data[at + 3]);
 			}
 			return true;
