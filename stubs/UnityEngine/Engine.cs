@@ -46,16 +46,8 @@ namespace UnityEngine
 					message(behaviour, "Start");
 				}
 			}
-			foreach (string name in new[] { "FixedUpdate", "Update" })
-			{
-				foreach (MonoBehaviour behaviour in behaviours().Where(b => b.started))
-				{
-					if (runs(behaviour))
-					{
-						message(behaviour, name);
-					}
-				}
-			}
+			toRunning("FixedUpdate");
+			toRunning("Update");
 			resumeWhere(ready);
 			foreach (var invoke in invokes.Where(i => i.time <= clock + 1e-6).ToList())
 			{
@@ -65,10 +57,7 @@ namespace UnityEngine
 					message(invoke.owner, invoke.method);
 				}
 			}
-			foreach (MonoBehaviour behaviour in behaviours().Where(b => b.started && runs(b)))
-			{
-				message(behaviour, "OnGUI");
-			}
+			toRunning("OnGUI");
 			resumeWhere(c => c.waiting is WaitForEndOfFrame);
 			foreach (var destroy in destroys.Where(d => d.time <= clock + 1e-6).ToList())
 			{
@@ -99,6 +88,18 @@ namespace UnityEngine
 		}
 
 		static List<MonoBehaviour> behaviours() => objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+
+		/// <summary>The message to each started behaviour that still runs when its turn comes.</summary>
+		static void toRunning(string name)
+		{
+			foreach (MonoBehaviour behaviour in behaviours().Where(b => b.started))
+			{
+				if (runs(behaviour))
+				{
+					message(behaviour, name);
+				}
+			}
+		}
 
 		static bool runs(MonoBehaviour behaviour) => !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
 
@@ -266,7 +267,7 @@ namespace UnityEngine
 		static bool held;
 
 		/// <summary>Pixels from the bottom left; the host moves it.</summary>
-		public static Vector3 mousePosition = new Vector3(360, 640, 0);
+		public static Vector3 mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 
 		/// <summary>
 		/// The host presses a key: GetKeyDown is true through the next frame. Mouse0 also holds the
