@@ -86,6 +86,7 @@ public class Label: MonoBehaviour{
 		if (GUI.Button(new Rect(dip2px(194),dip2px(550), dip2px(40),dip2px(40)),imgReplay,style)) {
 			//初始化
 			MenuEvent.isVoiceClose = false;
+			Main.isOver = false;
 			SceneManager.LoadScene("joint");
 				
 		}

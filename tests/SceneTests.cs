@@ -441,10 +441,18 @@ public class SceneTests
 		Game.play();
 		Game.perfect();
 		Assert.Null(Game.audio.played);
+		Game.miss();
+		Game.frames(60);
 		GameObject first = Game.top;
 		Game.tap(428, 140);
 		Assert.False(MenuEvent.isVoiceClose);
 		Assert.True(first == null);
+		Game.frames(12);
+		Vector3 start = Game.top.transform.position;
+		Game.frames(1);
+		Assert.NotEqual(start, Game.top.transform.position);
+		Game.perfect();
+		Assert.Equal("1", Game.text("score"));
 		Assert.NotNull(GameObject.Find("Canvas").GetComponent<Label>());
 		Input.press(KeyCode.Escape);
 		Game.frames(20);
