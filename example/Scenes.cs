@@ -17,9 +17,7 @@ public static class Scenes
 		Application.platform = RuntimePlatform.Android;
 		UnityPlayer.currentActivity = new HostActivity(hostFile);
 		Resources.register("tween", new Material(Shader.Find("Custom/Gradient")));
-		GameObject transCube = GameObject.CreatePrimitive(PrimitiveType.Cube);
-		transCube.transform.localScale = new Vector3(3, 0.5f, 3);
-		Resources.register("TransCubePre", transCube);
+		Resources.register("TransCubePre", cube("TransCubePre", Vector3.zero));
 		Resources.register("UserImg", new GameObject("UserImg", typeof(RectTransform), typeof(UICircle), typeof(Animator)));
 		SceneManager.register("main", () => build(false));
 		SceneManager.register("joint", () => build(true));

@@ -16,14 +16,6 @@ public class ComponentTests
 		Engine.reset();
 	}
 
-	static void frames(int n)
-	{
-		for (int i = 0; i < n; i++)
-		{
-			Engine.Step();
-		}
-	}
-
 	static GameObject ui(string name, params Type[] components) => new GameObject(name, components.Prepend(typeof(RectTransform)).ToArray());
 
 	static T[] all<T>() where T : Component => Engine.objects.Select(g => g.GetComponent<T>()).Where(c => c != null).ToArray();
@@ -32,15 +24,15 @@ public class ComponentTests
 	public void RipplesFadeSpreadAndSendChips()
 	{
 		RippleControl control = new GameObject("Effect").AddComponent<RippleControl>();
-		frames(1);
+		Game.frames(1);
 		Assert.Equal(60, all<Nubby>().Length);
 
 		control.startRippleFixed(new Vector3(0, 2, 0), 3, 3, 0.2f, 1f, 0.03f, "#FFFFFFFF");
 		Ripple fixedRipple = all<Ripple>().Single();
-		frames(2);
+		Game.frames(2);
 		Assert.True(fixedRipple.getAlpha() < 1);
 		Assert.Equal(0f, fixedRipple.getDiffuseDistance());
-		frames(40);
+		Game.frames(40);
 		Assert.True(fixedRipple == null);
 
 		control.startRippleDiffuse(new Vector3(0, 2, 0), 3, 3, 0.2f, 1f, 0.03f, 1f, 3, 0.5f, "#FFFFFFFF");
@@ -48,7 +40,7 @@ public class ComponentTests
 		for (int i = 0; i < 120; i++)
 		{
 			rings.UnionWith(all<Ripple>());
-			frames(1);
+			Game.frames(1);
 		}
 		Assert.Equal(3, rings.Count);
 		Assert.True(rings.All(r => r == null));
@@ -56,9 +48,9 @@ public class ComponentTests
 		control.startChip(new Vector3(0, 2, 0), 3, 3);
 		Nubby[] chips = all<Nubby>().Where(n => Math.Abs(Math.Abs(n.transform.position.x) - 1.5f) < 1e-4 || Math.Abs(Math.Abs(n.transform.position.z) - 1.5f) < 1e-4).ToArray();
 		Assert.Equal(48, chips.Length);
-		frames(15);
+		Game.frames(15);
 		Assert.All(chips, n => Assert.True(Math.Max(Math.Abs(n.transform.position.x), Math.Abs(n.transform.position.z)) > 1.6f));
-		frames(60);
+		Game.frames(60);
 		Assert.All(chips, n => Assert.True(n.alpha <= 0));
 	}
 
@@ -67,15 +59,15 @@ public class ComponentTests
 	{
 		GameObject g = ui("star", typeof(RawImage));
 		g.AddComponent<Star>().init(20, 20, 0, 0, 45, 0, 0.02f, 1f, 2f, 0.1f, 0.05f, true);
-		frames(5);
+		Game.frames(5);
 		RectTransform rect = g.GetComponent<RectTransform>();
 		float scale = rect.localScale.x;
 		Assert.True(scale > 0 && rect.localPosition.x > 0 && rect.localPosition.y > 0);
 		Assert.Equal(20f, rect.sizeDelta.x);
 		Assert.True(rect.localRotation.z < 0);
-		frames(40);
+		Game.frames(40);
 		Assert.True(g.GetComponent<RawImage>().color.a < 1);
-		frames(100);
+		Game.frames(100);
 		Assert.True(g == null);
 	}
 
@@ -87,14 +79,14 @@ public class ComponentTests
 		RawImage image = g.GetComponent<RawImage>();
 		Assert.Equal((1f, 0f, 0f), (image.color.r, image.color.g, image.color.b));
 		Assert.Equal(128 / 255f, image.color.a, 4);
-		frames(1);
+		Game.frames(1);
 		RectTransform rect = g.GetComponent<RectTransform>();
 		Assert.True(rect.localPosition.y > 20.8f);
 		Assert.Equal(8f, rect.sizeDelta.x);
-		frames(12);
+		Game.frames(12);
 		Assert.True(rect.localRotation.z > 0.005f);
 		Assert.True(image.color.a < 0.5f);
-		frames(2);
+		Game.frames(2);
 		Assert.True(g == null);
 	}
 
@@ -102,18 +94,18 @@ public class ComponentTests
 	public void TweenColorFadesToClearAndBackThenAlphaOutAndIn()
 	{
 		RawImage image = ui("tween", typeof(RawImage), typeof(TweenColor)).GetComponent<RawImage>();
-		frames(125);
+		Game.frames(125);
 		Assert.InRange(image.color.r, 0.45f, 0.55f);
-		frames(126);
+		Game.frames(126);
 		Assert.InRange(image.color.a, 0, 0.02f);
-		frames(250);
+		Game.frames(250);
 		Assert.InRange(Math.Min(image.color.r, image.color.a), 0.98f, 1);
-		frames(125);
+		Game.frames(125);
 		Assert.InRange(image.color.a, 0.45f, 0.55f);
 		Assert.InRange(image.color.b, 0.98f, 1);
-		frames(125);
+		Game.frames(125);
 		Assert.InRange(image.color.a, 0, 0.02f);
-		frames(260);
+		Game.frames(260);
 		Assert.InRange(image.color.a, 0.98f, 1);
 	}
 
@@ -122,7 +114,7 @@ public class ComponentTests
 	{
 		Gesture gesture = new GameObject("Canvas", typeof(Gesture)).GetComponent<Gesture>();
 		ScrollRectDrag drag = ui("scroll", typeof(ScrollRectDrag)).GetComponent<ScrollRectDrag>();
-		frames(1);
+		Game.frames(1);
 		drag.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData());
 		Assert.False(gesture.enabled);
 		drag.OnEndDrag(new UnityEngine.EventSystems.PointerEventData());
@@ -134,10 +126,10 @@ public class ComponentTests
 	{
 		SceneManager.register("main", () => new GameObject("loaded"));
 		GameObject replay = new GameObject("replay", typeof(replayControl));
-		frames(2);
+		Game.frames(2);
 		Assert.Null(GameObject.Find("loaded"));
 		Input.press(KeyCode.Mouse0);
-		frames(1);
+		Game.frames(1);
 		Assert.NotNull(GameObject.Find("loaded"));
 		Assert.True(replay == null);
 	}
@@ -145,14 +137,14 @@ public class ComponentTests
 	static void drag(float dy)
 	{
 		Input.press(KeyCode.Mouse0);
-		frames(1);
+		Game.frames(1);
 		for (int i = 0; i < 20; i++)
 		{
 			Input.mousePosition.y += dy / 20;
-			frames(1);
+			Game.frames(1);
 		}
 		Input.release();
-		frames(60);
+		Game.frames(60);
 	}
 
 	[Fact]
