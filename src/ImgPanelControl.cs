@@ -255,7 +255,7 @@ public class ImgPanelControl : MonoBehaviour {
 					mTopUser = null;
 				}
 			createTopImg ();
-		} else if(OnAndroid ().Call<int> ("updateShowUsers",score + 9) == 2){
+		} else if(ret == 2){
 			if (mTopUser != null) {
 				GameObject g = mTopUser;
 				UICircle f = g.GetComponent<UICircle>();
@@ -327,9 +327,8 @@ public class ImgPanelControl : MonoBehaviour {
 						isUpscoreActive = false;
 						OnAndroid().Call ("debug", "beyounIndex +1 ===" + (beyoungIndex + 1) + ",  showUsersCount ==" +
 						showUsers.Count);
-						// After passing the last friend the label moves to the top user; mTopUser
-						// must not be null here.
-						if (beyoungIndex + 1 >= showUsers.Count) {
+						// After passing the last friend the label moves to the top user, if there is one.
+						if (beyoungIndex + 1 >= showUsers.Count && mTopUser != null) {
 							UICircle t1 = mTopUser.GetComponent<UICircle> ();
 							t1.enabled = true;
 							mUpscore.SetActive (true);
@@ -413,7 +412,7 @@ public class ImgPanelControl : MonoBehaviour {
 						isUpscoreActive = false;
 						OnAndroid().Call ("debug", "beyounIndex +1 ===" + (beyoungIndex + 1) + ",  showUsersCount ==" +
 						showUsers.Count);
-						if (beyoungIndex + 1 >= showUsers.Count) {
+						if (beyoungIndex + 1 >= showUsers.Count && mTopUser != null) {
 							UICircle t1 = mTopUser.GetComponent<UICircle> ();
 							t1.enabled = true;
 							mUpscore.SetActive (true);

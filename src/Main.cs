@@ -272,6 +272,7 @@ public class Main : MonoBehaviour
 					// settle.
 					Invoke("setGestureEnable", 2f);
 
+					replayControl.Visiable(true);
 					playVoice(-1);
 					updateScore();
 					return;
@@ -384,7 +385,6 @@ public class Main : MonoBehaviour
 					CreateTransTopCube();
 					Invoke("setGestureEnable", 2f);
 
-					// Only the Z branch shows the replay control here.
 					replayControl.Visiable(true);
 					playVoice(-1);
 					updateScore();
@@ -896,7 +896,7 @@ public class Main : MonoBehaviour
 		}
 		else if (continueTimes == 2)
 		{
-			speed = speed + 0.008f;
+			speed = speed + Mathf.Sign(speed) * 0.008f;
 			GameObject.Find("Effect").GetComponent<RippleControl>().startRippleFixed(new Vector3(x, y - 0.25F, z), xLength, zLength, 0.2F, 1f, 0.03f, "#FFFFFFFF");
 		}
 		else if (continueTimes == 3)
@@ -905,12 +905,12 @@ public class Main : MonoBehaviour
 		}
 		else if (continueTimes == 4)
 		{
-			speed = speed + 0.008f;
+			speed = speed + Mathf.Sign(speed) * 0.008f;
 			GameObject.Find("Effect").GetComponent<RippleControl>().startRippleDiffuse(new Vector3(x, y - 0.25F, z), xLength, zLength, 0.2F, 1f, 0.03f, 1F, 2, 0.5f, "#FFFFFFFF");
 		}
 		else if (continueTimes == 5)
 		{
-			speed = speed + 0.008f;
+			speed = speed + Mathf.Sign(speed) * 0.008f;
 			GameObject.Find("Effect").GetComponent<RippleControl>().startRippleDiffuse(new Vector3(x, y - 0.25F, z), xLength, zLength, 0.2F, 1f, 0.03f, 1F, 3, 0.5f, "#FFFFFFFF");
 		}
 		else if (continueTimes == 6)
@@ -919,7 +919,7 @@ public class Main : MonoBehaviour
 		}
 		else if (continueTimes >= 7)
 		{
-			speed = speed + 0.012f;
+			speed = speed + Mathf.Sign(speed) * 0.012f;
 			GameObject.Find("Effect").GetComponent<RippleControl>().startRippleDiffuse(new Vector3(x, y - 0.25F, z), xLength, zLength, 0.2F, 1f, 0.03f, 1F, 5, 0.5f, "#FFFFFFFF");
 
 			imgPanerControl.setRestTrue();

@@ -266,7 +266,7 @@ public class MenuEvent : MonoBehaviour {
 		UnityEngine.GameObject.Find("Canvas/imgPanel").transform.localScale = Vector3.zero;
 		UnityEngine.GameObject.Find("Canvas/lightImg").transform.localScale = Vector3.zero;
 		UnityEngine.GameObject.Find("Canvas/line").transform.localScale = Vector3.zero;
-		UnityEngine.GameObject.Find("Canvas/upscore").transform.localScale = Vector3.zero;
+		UnityEngine.GameObject.Find("Canvas").transform.Find("upscore").transform.localScale = Vector3.zero;
 		UnityEngine.GameObject.Find("Canvas/score").transform.localScale = Vector3.zero;
 
 		UnityEngine.GameObject.Find("Canvas/record").GetComponent<Text>().enabled = false;

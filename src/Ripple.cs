@@ -80,6 +80,12 @@ public class Ripple : MonoBehaviour {
 
 	void Update () {
 	}
+
+	// The instanced material and mesh go with the ripple.
+	void OnDestroy () {
+		Destroy (material);
+		Destroy (mesh);
+	}
 	// Update is called once per frame
 	void FixedUpdate () {
 		if (alpha > 0) {

@@ -46,7 +46,7 @@ public class ShareEvent : MonoBehaviour {
 		GameObject.Find ("Canvas/imgPanel").transform.localScale = Vector3.zero;
 		GameObject.Find ("Canvas/lightImg").transform.localScale = Vector3.zero;
 		GameObject.Find ("Canvas/line").transform.localScale = Vector3.zero;
-		GameObject.Find ("Canvas/upscore").transform.localScale = Vector3.zero;
+		GameObject.Find ("Canvas").transform.Find ("upscore").transform.localScale = Vector3.zero;
 		//获取 gameover 面板
 		GameObject gameoverImage = GameObject.Find ("Canvas").transform.Find ("GameOverPanel").gameObject;
 
@@ -130,6 +130,7 @@ public class ShareEvent : MonoBehaviour {
 				yield return new WaitForSeconds (1.4f);
 			}
 			MenuEvent.OnAndroid ().Call ("debug", "TexturePack");
+			yield return new WaitForEndOfFrame ();
 			Texture2D texture2 = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, false);
 			texture2.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
 			texture2.Apply ();
@@ -165,7 +166,7 @@ public class ShareEvent : MonoBehaviour {
 		GameObject.Find ("Canvas/imgPanel").transform.localScale = Vector3.one;
 		GameObject.Find ("Canvas/lightImg").transform.localScale = Vector3.one;
 		GameObject.Find ("Canvas/line").transform.localScale = Vector3.one;
-		GameObject.Find ("Canvas/upscore").transform.localScale = Vector3.one;
+		GameObject.Find ("Canvas").transform.Find ("upscore").transform.localScale = Vector3.one;
 		gameoverImage.transform.Find ("shareButton").transform.localScale = Vector3.one;
 		gameoverImage.transform.Find ("againButton").transform.localScale = Vector3.one;
 		gameoverImage.transform.Find ("home").transform.localScale = Vector3.one;
@@ -173,6 +174,10 @@ public class ShareEvent : MonoBehaviour {
 		GameObject.Find ("Canvas/record").transform.localScale = Vector3.one;
 		GameObject.Find ("Canvas/rankImg").transform.localScale = Vector3.one;
 		GameObject.Find ("Canvas/score").GetComponent<UnityEngine.UI.Text> ().enabled = true;
+		foreach (Texture2D texture in textureList) {
+			Destroy (texture);
+		}
+		Destroy (longTexture);
 		textureList.Clear ();
 		Gesture.isEnabled = true;
 
@@ -216,7 +221,7 @@ public class ShareEvent : MonoBehaviour {
 		GameObject.Find ("Canvas/imgPanel").transform.localScale = Vector3.zero;
 		GameObject.Find ("Canvas/lightImg").transform.localScale = Vector3.zero;
 		GameObject.Find ("Canvas/line").transform.localScale = Vector3.zero;
-		GameObject.Find ("Canvas/upscore").transform.localScale = Vector3.zero;
+		GameObject.Find ("Canvas").transform.Find ("upscore").transform.localScale = Vector3.zero;
 		GameObject gameoverImage = GameObject.Find ("Canvas").transform.Find ("GameOverPanel").gameObject;
 		gameoverImage.SetActive (true);
 		gameoverImage.transform.Find ("shareButton").transform.localScale = Vector3.zero;
@@ -248,13 +253,14 @@ public class ShareEvent : MonoBehaviour {
 
 		//拿到保存好的数据
 		byte[] bytes = texture1.EncodeToPNG();
+		Destroy (texture1);
 
 		//将数据写入图片格式，并且保存到指定地址
 		File.WriteAllBytes(sspath, bytes);  // Do not shorten
 		GameObject.Find ("Canvas/imgPanel").transform.localScale = Vector3.one;
 		GameObject.Find ("Canvas/lightImg").transform.localScale = Vector3.one;
 		GameObject.Find ("Canvas/line").transform.localScale = Vector3.one;
-		GameObject.Find ("Canvas/upscore").transform.localScale = Vector3.one;
+		GameObject.Find ("Canvas").transform.Find ("upscore").transform.localScale = Vector3.one;
 		gameoverImage.transform.Find ("shareButton").transform.localScale = Vector3.one;
 		gameoverImage.transform.Find ("againButton").transform.localScale = Vector3.one;
 

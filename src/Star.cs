@@ -27,6 +27,7 @@ public class Star : MonoBehaviour
 	float scaleBlowUpTime;
 	float scaleBlowDownSpeed;
 	float resultScale;
+	float velocity;
 
 	// Use this for initialization
 	void Start()
@@ -114,9 +115,7 @@ public class Star : MonoBehaviour
 
 			scale=Mathf.Lerp(scale,0,scaleProgress);
 		} else {
-			// The velocity is reset to zero every call, so SmoothDamp starts fresh each step
-			// instead of building up momentum.
-			float velocity=0f;
+			// The velocity is kept between calls, so the growth takes about scaleBlowUpTime.
 			scale=Mathf.SmoothDamp(scale, 1, ref velocity, scaleBlowUpTime);
 
 			if (scale>0.9f) {//当当前数值大于0.9f时，启动alpha的功能

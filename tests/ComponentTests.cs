@@ -59,6 +59,8 @@ public class ComponentTests
 	{
 		GameObject g = ui("star", typeof(RawImage));
 		g.AddComponent<Star>().init(20, 20, 0, 0, 45, 0, 0.02f, 1f, 2f, 0.1f, 0.05f, true);
+		GameObject slow = ui("slow star", typeof(RawImage));
+		slow.AddComponent<Star>().init(20, 20, 0, 0, 45, 0, 0.02f, 1f, 2f, 0.5f, 0.05f, true);
 		Game.frames(5);
 		RectTransform rect = g.GetComponent<RectTransform>();
 		float scale = rect.localScale.x;
@@ -68,7 +70,7 @@ public class ComponentTests
 		Game.frames(40);
 		Assert.True(g.GetComponent<RawImage>().color.a < 1);
 		Game.frames(100);
-		Assert.True(g == null);
+		Assert.True(g == null && slow == null);
 	}
 
 	[Fact]

@@ -161,6 +161,13 @@ public class SceneTests
 		Assert.Equal(new[] { 0.11f, 0.118f, 0.118f, 0.126f, 0.134f, 0.134f, 0.146f }, speeds.Select(s => (float)System.Math.Round(s, 3)));
 		Assert.Equal((0f, 0f, 3f, 3f), (Game.below.position.x, Game.below.position.z, Game.below.localScale.x, Game.below.localScale.z));
 		Assert.Equal((3f, 3f), (Game.top.transform.localScale.x, Game.top.transform.localScale.z));
+
+		// A perfect drop while the block slides back speeds it up too.
+		Game.frames(60);
+		Game.perfect();
+		Vector3 back = Game.top.transform.position;
+		Game.frames(1);
+		Assert.Equal(0.158f, Vector3.Distance(back, Game.top.transform.position), 3);
 	}
 
 	[Fact]
@@ -311,6 +318,8 @@ public class SceneTests
 			Assert.Equal(CameraControl.oldPosition, Game.camera);
 		}
 		Assert.Equal(4, Game.count("android: toast 正在生成霸气长图"));
+		Assert.Equal(0, Game.count("ReadPixels"));
+		Assert.All(share.textures, t => Assert.True(t == null));
 	}
 
 	[Fact]
@@ -352,6 +361,7 @@ public class SceneTests
 			Game.perfect();
 		}
 		drop();
+		Assert.Equal(1, Game.count("android: updateShowUsers"));
 		Assert.True(ImgPanelControl.ismoving > 0);
 		Game.frames(60);
 		Assert.Equal(0, ImgPanelControl.ismoving);
@@ -379,6 +389,19 @@ public class SceneTests
 		Assert.False(next.enabled);
 		drop();
 		Assert.True(next.enabled);
+
+		// Past the last friend with no top user left, sharing and home still work.
+		Game.start("me 0 AVATAR\nfriend Ann 1 AVATAR\n");
+		Game.play();
+		drop();
+		drop();
+		Game.frames(60);
+		Assert.Equal(0, Game.ui("imgPanel").GetComponent<ImgPanelControl>().getBeyoungIndex());
+		Game.send("CaptureScreen", true);
+		Game.frames(60);
+		Game.send("home");
+		Assert.Equal((1, Vector3.one), (Game.count("android: SdkScenetimeline"), Game.ui("startBg").localScale));
+		Assert.Equal(0, Game.count("NullReferenceException"));
 	}
 
 	[Fact]

@@ -20,6 +20,8 @@ namespace UnityEngine
 		static List<Action> posted = new List<Action>();
 		internal static double clock;
 		internal static int frameCount;
+		/// <summary>Inside the drawing frame: OnGUI and the end of the frame, where the screen can be read.</summary>
+		internal static bool drawing;
 
 		/// <summary>Runs the action at the start of the next frame, as a message from outside arrives.</summary>
 		public static void post(Action action) => posted.Add(action);
@@ -57,8 +59,10 @@ namespace UnityEngine
 					message(invoke.owner, invoke.method);
 				}
 			}
+			drawing = true;
 			toRunning("OnGUI");
 			resumeWhere(c => c.waiting is WaitForEndOfFrame);
+			drawing = false;
 			foreach (var destroy in destroys.Where(d => d.time <= clock + 1e-6).ToList())
 			{
 				destroys.Remove(destroy);
@@ -203,7 +207,11 @@ namespace UnityEngine
 				component.destroyed = true;
 				return;
 			}
-			GameObject g = (GameObject)obj;
+			if (!(obj is GameObject g))
+			{
+				obj.destroyed = true;
+				return;
+			}
 			g.transform.children.ToList().ForEach(child => destroyNow(child.gameObject));
 			g.transform.parent?.children.Remove(g.transform);
 			objects.Remove(g);

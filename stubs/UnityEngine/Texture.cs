@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): textures with real pixels, PNG through StbImageWriteSharp
-// and StbImageSharp, and WWW loads. The screen is kept blank, so ReadPixels copies blank pixels.
+// and StbImageSharp, and WWW loads. The screen is kept blank, so ReadPixels copies blank pixels; outside
+// the drawing frame (OnGUI, end of frame) it reads nothing and prints an error, as Unity's console would.
 // Written from what the scripts call; it is not Unity's code.
 using System;
 using System.IO;
@@ -33,6 +34,11 @@ namespace UnityEngine
 		/// <summary>Copies the (blank) screen's rect into this texture at destX, destY.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
+			if (!Engine.drawing)
+			{
+				Console.WriteLine("ReadPixels was called to read pixels from the screen while not inside the drawing frame.");
+				return;
+			}
 			for (int y = 0; y < (int)source.height && destY + y < height; y++)
 			{
 				Array.Clear(pixels, (destY + y) * width + destX, Math.Min((int)source.width, width - destX));
