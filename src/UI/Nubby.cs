@@ -6,7 +6,7 @@ namespace UI {
 
 	/// <summary>
 	/// The chip drawn on the UI (RectTransform, RawImage); the mesh chip in world space is the
-	/// Nubby of Nubby.cs.
+	/// Nubby of src/Nubby.cs.
 	/// </summary>
 	public class Nubby : MonoBehaviour {
 
