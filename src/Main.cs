@@ -982,7 +982,7 @@ public class Main : MonoBehaviour
 			MenuEvent.OnAndroid().Call("debug", "segment animat222");
 
 			Text lastRankText = lastRank.transform.Find("lastRankText").GetComponent<Text>();
-			userImg.texture = (Texture)Resources.Load<Texture>(key);
+			userImg.texture = Resources.Load<Texture>(key);
 
 			MenuEvent.OnAndroid().Call("debug", "segment animate33333");
 			if (newsegment)
@@ -1076,7 +1076,7 @@ public class Main : MonoBehaviour
 
 	Shader getShader()
 	{
-		return Shader.Find("Custom/Diffuse") as Shader;
+		return Shader.Find("Custom/Diffuse");
 	}
 
 }
