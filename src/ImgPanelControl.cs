@@ -160,8 +160,7 @@ public class ImgPanelControl : MonoBehaviour {
 				if(coroutine != null){
 					StopCoroutine (coroutine);
 				}
-				Vector3 tempP = mytemp.localPosition;
-				coroutine = StartCoroutine(Do(tempP));
+				coroutine = StartCoroutine(Do(mytemp.localPosition));
 			}
 		}
 	}
@@ -248,19 +247,15 @@ public class ImgPanelControl : MonoBehaviour {
 
 			OnAndroid().Call ("debug","newIndex = " + newIndex);
 				if (mTopUser != null) {
-					GameObject g = mTopUser;
-					UICircle f = g.GetComponent<UICircle>();
-					f.enabled = true;
-					showUsers.Add (g);
+					mTopUser.GetComponent<UICircle>().enabled = true;
+					showUsers.Add (mTopUser);
 					mTopUser = null;
 				}
 			createTopImg ();
 		} else if(ret == 2){
 			if (mTopUser != null) {
-				GameObject g = mTopUser;
-				UICircle f = g.GetComponent<UICircle>();
-				f.enabled = true;
-				showUsers.Add (g);
+				mTopUser.GetComponent<UICircle>().enabled = true;
+				showUsers.Add (mTopUser);
 				mTopUser = null;
 			}
 		}
@@ -273,7 +268,6 @@ public class ImgPanelControl : MonoBehaviour {
 	/// Blocking variant of move: it sleeps the calling thread and runs the whole fall in one call.
 	/// </summary>
 	private void newmove(GameObject user){
-		float tempY = -1;
 		bool isDone = false;
 		float oy = user.transform.localPosition.y;
 		Vector3 imgPosition = lightImg.transform.localPosition;
@@ -303,7 +297,6 @@ public class ImgPanelControl : MonoBehaviour {
 					Vector3 imgDef = user.transform.localPosition;
 					imgDef.x += 60;
 					mUpscore.transform.localPosition = imgDef;
-					tempY = mUpscore.transform.localPosition.y;
 				}
 			}
 
@@ -357,7 +350,6 @@ public class ImgPanelControl : MonoBehaviour {
 
 	//方法，控制生成的好友头像的下落
 	IEnumerator move(GameObject user){
-		float tempY = -1;
 		bool isDone = false;
 		float oy = user.transform.localPosition.y;
 		Vector3 imgPosition = lightImg.transform.localPosition;
@@ -385,7 +377,6 @@ public class ImgPanelControl : MonoBehaviour {
 					Vector3 imgDef = user.transform.localPosition;
 					imgDef.x += 60;
 					mUpscore.transform.localPosition = imgDef;
-					tempY = mUpscore.transform.localPosition.y;
 				}
 			}
 

@@ -327,8 +327,7 @@ public class Main : MonoBehaviour
 				cube1.transform.position = new Vector3(new_x, last_positon_y, last_positon_z);
 				cube1.transform.localScale = new Vector3(scale_x, 0.5F, widthZ);
 				cube1.GetComponent<Renderer>().material.shader = getShader();
-				Renderer tempRenderer = cube1.GetComponent<Renderer>();
-				tempRenderer.material.color = nowColor;
+				cube1.GetComponent<Renderer>().material.color = nowColor;
 
 				// The cut-off piece is made only for a real cut. From the seventh perfect drop in
 				// a row no piece is spawned even if the width changed.
@@ -433,10 +432,9 @@ public class Main : MonoBehaviour
 				cube1.transform.position = new Vector3(last_positon_x, last_positon_y, new_x);
 				cube1.transform.localScale = new Vector3(widthX, 0.5F, scale_x);
 				cube1.AddComponent<Rigidbody>();
-				Renderer tempRenderer = cube1.GetComponent<Renderer>();
 
 				cube1.GetComponent<Renderer>().material.shader = getShader();
-				tempRenderer.material.color = nowColor;
+				cube1.GetComponent<Renderer>().material.color = nowColor;
 
 
 				if (scale_x != width && continueTimes < 7)
