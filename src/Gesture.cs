@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Gesture : MonoBehaviour {
 
-	private const float SCREEN_HEIGHT = 16.25f;
+	public const float SCREEN_HEIGHT = 16.25f;
 
 	/// <summary>
 	/// Main switches gestures on 2 s after the miss; ShareEvent turns them off while it captures.

@@ -53,7 +53,7 @@ public class ShareEvent : MonoBehaviour {
 		Vector3 newposition = oldposition;
 		this.mainCamera.transform.position = oldposition;
 		//第一次截屏时，面板隐藏
-		int captureTimes = (int)(newposition.y / 16.25f);
+		int captureTimes = (int)(newposition.y / Gesture.SCREEN_HEIGHT);
 
 		if (captureTimes != 0)
 		{
@@ -109,7 +109,7 @@ public class ShareEvent : MonoBehaviour {
 		{
 			// Each step moves the camera down one screen-height of world units. The waits below
 			// give the camera time to reach its new position before the capture.
-			newposition.y -= 16.25f;
+			newposition.y -= Gesture.SCREEN_HEIGHT;
 			this.mainCamera.GetComponent<CameraControl> ().setCameraPosition (newposition);
 			if (i > 0)
 			{
