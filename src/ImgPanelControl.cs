@@ -160,7 +160,7 @@ public class ImgPanelControl : MonoBehaviour {
 				if(coroutine != null){
 					StopCoroutine (coroutine);
 				}
-				coroutine = StartCoroutine(Do(mytemp.localPosition));
+				coroutine = StartCoroutine(slideUpscore(mytemp.localPosition));
 			}
 		}
 	}
@@ -172,7 +172,7 @@ public class ImgPanelControl : MonoBehaviour {
 	/// gains 0.125 per frame once past 30 units, reaching 0.75 at the end. Setting animIsDone from
 	/// outside ends it early.
 	/// </summary>
-	IEnumerator Do(Vector3 position)
+	IEnumerator slideUpscore(Vector3 position)
 	{
 		animIsDone = false;
 		Vector3 tempPos = position;
@@ -290,7 +290,7 @@ public class ImgPanelControl : MonoBehaviour {
 					t1.gameObject.GetComponent<Text> ().text = " " + OnAndroid ().Call<int> ("getUserScore", beyoungIndex + 1);
 					mUpscore.transform.localPosition = user.transform.localPosition;
 					//开启协程
-					StartCoroutine (Do (mUpscore.transform.localPosition));
+					StartCoroutine (slideUpscore (mUpscore.transform.localPosition));
 
 				} else {
 					animIsDone = true;
@@ -331,7 +331,7 @@ public class ImgPanelControl : MonoBehaviour {
 							t2.gameObject.GetComponent<Text> ().text = " " + OnAndroid ().Call<int> ("getUserScore", -2);
 							mUpscore.transform.localPosition = mTopUser.transform.localPosition;
 							//开启协程
-							StartCoroutine (Do (mUpscore.transform.localPosition));
+							StartCoroutine (slideUpscore (mUpscore.transform.localPosition));
 
 						}
 					}
@@ -370,7 +370,7 @@ public class ImgPanelControl : MonoBehaviour {
 					t1.gameObject.GetComponent<Text> ().text = " " + OnAndroid ().Call<int> ("getUserScore", beyoungIndex + 1);
 					mUpscore.transform.localPosition = user.transform.localPosition;
 					//开启协程
-					StartCoroutine (Do (mUpscore.transform.localPosition));
+					StartCoroutine (slideUpscore (mUpscore.transform.localPosition));
 
 				} else {
 					animIsDone = true;
@@ -413,7 +413,7 @@ public class ImgPanelControl : MonoBehaviour {
 							t2.gameObject.GetComponent<Text> ().text = " " + OnAndroid ().Call<int> ("getUserScore", -2);
 							mUpscore.transform.localPosition = mTopUser.transform.localPosition;
 							//开启协程
-							StartCoroutine (Do (mUpscore.transform.localPosition));
+							StartCoroutine (slideUpscore (mUpscore.transform.localPosition));
 
 						}
 					}

@@ -37,9 +37,9 @@ public class ShareEvent : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// isMoment selects the share target: 0 for the timeline, 1 for a friend, 2 for add, 3 for QQ.
+	/// shareTarget: 0 for the timeline, 1 for a friend, 2 for add, 3 for QQ.
 	/// </summary>
-	public IEnumerator CaptureLongScreen(int isMoment)
+	public IEnumerator CaptureLongScreen(int shareTarget)
 	{
 		oldposition = CameraControl.oldPosition;
 		Gesture.isEnabled = false;
@@ -144,7 +144,7 @@ public class ShareEvent : MonoBehaviour {
 		MenuEvent.OnAndroid ().Call ("debug", "textureList size====" + textureList.Count);
 		// The list is reversed so the lowest screen comes first. MergeImage stacks upward from
 		// y=0, which puts the first capture at the top of the final image.
-		textures = coverList (textureList).ToArray();
+		textures = reverseList (textureList).ToArray();
 		MenuEvent.OnAndroid ().Call ("debug", "texture size====" + textures.Length);
 		   
 
@@ -186,25 +186,25 @@ public class ShareEvent : MonoBehaviour {
 			GameObject.Find ("baseCube").GetComponent<Main> ().resetScreenColor ();
 		}
 		//调用分享
-		if (isMoment == 0)
+		if (shareTarget == 0)
 		{
 			MenuEvent.OnAndroid().Call("SdkScenetimeline",sspath);
 		}
-		else if(isMoment == 1)
+		else if(shareTarget == 1)
 		{
 			MenuEvent.OnAndroid().Call("SdkInvitation",sspath);
 		}
-		else if(isMoment == 2)
+		else if(shareTarget == 2)
 		{
 			MenuEvent.OnAndroid().Call("add",sspath);
 		}
-		else if (isMoment == 3)
+		else if (shareTarget == 3)
 		{
 			MenuEvent.OnAndroid().Call("QQShare",sspath);
 		}
 	}
 
-	private List<Texture2D> coverList(List<Texture2D> list){
+	private List<Texture2D> reverseList(List<Texture2D> list){
 		if (list.Count == 0) {
 			return null;
 		}
