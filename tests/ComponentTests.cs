@@ -8,7 +8,7 @@ using Xunit;
 // The engine stand-in is one static world: tests take turns.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of components that no scene is needed for, each attached to objects made here.</summary>
+/// <summary>Components that need no scene, each attached to objects made here.</summary>
 public class ComponentTests
 {
 	public ComponentTests()

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs of the example's scene, through the host stand-in, the scripts joined as the scene joins them.</summary>
+/// <summary>The example's scene, through the host stand-in, the scripts joined as the scene joins them.</summary>
 public class SceneTests
 {
 	const string ALONE = "me 0 AVATAR\ntier 2 bronze_1 B1\ntier 3 bronze_2 B2\n";
